@@ -1,0 +1,12 @@
+using LanguageExt;
+
+/// <summary>
+/// Holds one slot per field cell, and None means the cell is empty.
+/// </summary>
+public readonly record struct FieldUnits(IMarked<Arr<Option<FieldUnit>>, FieldCount> markedUnits);
+
+public static class FieldUnitsExt
+{
+	public static FieldUnits ToFieldUnits(this Arr<Option<FieldUnit>> actions) =>
+		new(actions.mark<Arr<Option<FieldUnit>>, FieldCount>());
+}
