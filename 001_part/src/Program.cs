@@ -44,3 +44,25 @@ public static class Game
 						(newFieldState, newFieldState.GetWinner(), failedActions)
 				};
 }
+
+public static class Program
+{
+	/// <summary>
+	/// Player1 moves first, and the players take turns until one of the castles falls.
+	/// </summary>
+	public static void Main()
+	{
+		var fieldState = new FieldState(
+			(new Player(gold: 300, hp: 100), new Player(gold: 300, hp: 100)),
+			Enumerable.Repeat(Option<FieldUnit>.None, FieldCount.Count).ToArr().ToFieldUnits());
+		var player = User.Player1;
+		while (true)
+		{
+			var result = UserExt.GetUserType(player)(fieldState, player).Run().ThrowIfFail();
+			result.RedrawAll().Run().ThrowIfFail();
+			if (result.winState != WinState.None)
+				return;
+			(fieldState, player) = (result.fieldState, player.GetOpponent());
+		}
+	}
+}

@@ -39,7 +39,7 @@ internal static class Turn
 					&& Math.Abs(x.index - unitIndex.markedIndex.data) <= neighboursToGet)
 				.SelectMany(x => x.item.Match(
 					unit => new[] { (index: x.index.ToUnitIndex(), unit) },
-					() => Array.Empty<(UnitIndex index, FieldUnit unit)>()));
+					() => System.Array.Empty<(UnitIndex index, FieldUnit unit)>()));
 
 	/// <summary>
 	/// Starting from index -1 with range Count, the list holds every occupied cell, visited in
