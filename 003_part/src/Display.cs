@@ -16,7 +16,7 @@ internal static class Display
     public static Eff<RT, Unit> RedrawAll<RT>(this FieldState fieldState, Option<Winner> winner) where RT : struct, HasIO<RT> =>
         fieldState.Redraw<RT>().
         Bind(_ => IO<RT>.ReadKey()).
-        Bind(_ => winner.RenderToConsole<RT>());
+        Bind(_ => winner.IsSome ? winner.RenderToConsole<RT>() : SuccessEff<RT, Unit>(unit));
 
     public static String Render(this FieldState field)
     {
@@ -31,8 +31,8 @@ internal static class Display
             var line = field.units.value.Reverse().Select((f, i)=>(f, i)).
             Chunk(6).Select(chunk => 
                         chunk.Select(
-                            p => $"|{(p.f.Match(Some: u => u.indicator.ToString(), None: () => "."))}{9-p.i}" + (
-                                p.f.Match(Some: u => u.owner == User.AI ? ">" : "<", None: () => ">")
+                            p => $"|{(p.f.Match(Some: u => u.indicator.ToString(), None: () => "."))}{FieldCount.Count - 1 - p.i}" + (
+                                p.f.Match(Some: u => u.owner == User.Player2 ? ">" : "<", None: () => ">")
                             ))
                             .Aggregate("", (acc, str) => acc + str)).Select((l, i) => (l, i)).
             Select(pair => 
@@ -71,11 +71,7 @@ internal static class Display
             sw.WriteLine(
                 winner.Match(
                     None: () => "It's a draw.",
-                    Some: (w) => 
-                        w.Match(
-                            User: (_) => "The User has won!",
-                            AI: (_) => "The AI has won."
-                        )
+                    Some: (w) => $"{w.user} has won!"
                 )
             );
             sw.WriteLine("=========================");
@@ -88,21 +84,12 @@ internal static class Display
         IO<RT>.WriteLineToConsole(winner.Render());
     
     
-    public static String UserTypeInputText(this User player) =>
-        player.Match(
-            User: _ => "Type FieldUnit Placement with [1, '0','1','2','3','4','5']",
-            AI: _ => "Press Enter to let the AI make it's move..."
-        );
-
     public static String Render(this FailedAction failedAction)
     {
-        var errS = failedAction.error.Match(
-            BrokenIndex: "Broken Index!!",
-            BrokenUnit: "Broken Unit!!",
-            BrokenUnitNotSpawned: "This unit was not spawned yet",
-            NoMoreSpace: "There is not enough space here",
-            NotEnoughGold: "There is not enough gold to spawn this unit"
-        );
+        var errS = failedAction.error switch {
+            TurnActionError.TriedToSwapAtTheEnemyCastle => "Tried to swap at the enemy castle",
+            TurnActionError.TriedToHealAsANonClericUnit => "Tried to heal as a non-cleric unit"
+        };
         return
         $"--- Action failed ---\n" + 
         $"Action   : {failedAction.unitAction.ToString()}\n" +

@@ -4,7 +4,7 @@ using static LanguageExt.Prelude;
 /// <summary>
 /// Item1 is the human player and Item2 the AI.
 /// </summary>
-public readonly record struct FieldState((Player, Player) players, FieldUnits units);
+public record struct FieldState((Player, Player) players, FieldUnits units);
 
 
 public static class FieldStateExt

@@ -3,5 +3,5 @@ public readonly struct FieldCount {
     /// Field length in cells; arrays marked with this type are expected to hold exactly this many
     /// slots.
     /// </summary>
-    public static readonly int Count = 30;
+    public const int Count = 30;
 }

@@ -1,4 +1,3 @@
-using HardHat;
 using LanguageExt;
 
 public static class FieldUnitsExt {
@@ -11,7 +10,7 @@ public static class FieldUnitsExt {
             arr.mark(markable));
     }
 
-    public static Arr<(Option<FieldUnit> unit, UnitIndex)> WithIndices(
+    public static Arr<(Option<FieldUnit> unit, UnitIndex index)> WithIndices(
         this FieldUnits units) =>
        units.value
         .Select((unit, index) =>

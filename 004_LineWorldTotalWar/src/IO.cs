@@ -1,5 +1,20 @@
 using LanguageExt;
 
+/// <summary>
+/// The console as the effects use it. LiveIO is the real one.
+/// </summary>
+public interface IO {
+    LanguageExt.Unit WriteToConsole(string v);
+    LanguageExt.Unit WriteLineToConsole(string v);
+    LanguageExt.Unit ClearConsole();
+    LanguageExt.Unit ClearCharacter();
+    ConsoleKey ReadKey();
+}
+
+public interface HasIO<RT> where RT : struct, HasIO<RT> {
+    Eff<RT, IO> IOEff { get; }
+}
+
 public static class IO<RT> where RT : struct, HasIO<RT> {
 
     /// <summary>

@@ -1,5 +1,3 @@
-using HardHat;
-
 public static class MarkedExts {
     /// <summary>
     /// Builds a new Marked from the transformed data without checking that the marker still holds

@@ -45,7 +45,7 @@ public static partial class Units {
     /// A cleric starts ready to heal (cooldown 0) and waits 3 turns between heals of 3 hp.
     /// </summary>
     private static Option<ClericUnit> CreateClericUnit(User owner, char indicator) => new AllUnitStats()[UnitName.Cleric]
-        .Map(stats => new ClericUnit(owner, UnitName.Cleric, indicator, stats.cost, stats.damage, stats.hp, stats.range, healAmount: 3, healCooldown: 0, healCooldownTotal: 3));
+        .Map(stats => new ClericUnit(owner, UnitName.Cleric, indicator, stats.cost, stats.damage, stats.hp, stats.range, healing: 3, healCooldown: 0, maxCooldown: 3));
 
     public static Option<ClericUnit> ToCleric(this FieldUnit unit) => unit is ClericUnit cleric ? Some(cleric) : None;
 }
