@@ -4,6 +4,7 @@ using static UserExt;
 
 public static class Program {
     static readonly Player StartingPlayer = new(gold: 50, hp: 50);
+    static readonly TurnMethods.TurnMethodBinding<LiveRuntime> TurnMethodBinding = new();
 
     /// <summary>
     /// Asks which TurnMethod plays each side, then plays from Player1 on, the sides taking turns,
@@ -35,10 +36,10 @@ public static class Program {
     /// </summary>
     static Option<TurnMethod<LiveRuntime>> ChooseTurnMethod(User player) =>
         IO<LiveRuntime>.WriteLineToConsole($"{player}: 1 at the keyboard, 2 AI, 3 AI in phases, Escape quits")
-            .Bind(_ => PollValidInput<LiveRuntime>(new TurnMethods.TurnMethodBinding<LiveRuntime>().map.Keys))
+            .Bind(_ => PollValidInput<LiveRuntime>(TurnMethodBinding.map.Keys))
             .Run(new LiveRuntime())
             .ThrowIfFail()
             .Match(
                 Right: _ => None,
-                Left: key => new TurnMethods.TurnMethodBinding<LiveRuntime>()[key]);
+                Left: key => TurnMethodBinding[key]);
 }

@@ -7,17 +7,9 @@ public static class UserExt {
     /// <summary>
     /// Player1 advances toward higher indices, and Player2 toward lower ones.
     /// </summary>
-    public static int UnitMoveDirection(this User user) => user switch {
-        User.Player1 => +1,
-        User.Player2 => -1,
-        _ => throw new ArgumentOutOfRangeException(nameof(user), user, null)
-    };
+    public static int UnitMoveDirection(this User user) => user.DefaultCase(+1, -1);
 
-    public static User GetOpponent(this User user) => user switch {
-        User.Player1 => User.Player2,
-        User.Player2 => User.Player1,
-        _ => throw new ArgumentOutOfRangeException(nameof(user), user, null)
-    };
+    public static User GetOpponent(this User user) => user.DefaultCase(User.Player2, User.Player1);
 
     public static T DefaultCase<T>(this User user, T forPlayer1, T forPlayer2) => user switch {
         User.Player1 => forPlayer1,
