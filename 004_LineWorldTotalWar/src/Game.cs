@@ -46,8 +46,8 @@ public static class Game {
         .Bind(v => v)
         .Match(
             unit => Turn.InsertUnitAtCastle(fieldState, unit)
-                .IfNone(fieldState)
-                .AddPlayerGold(owner, -unit.cost),
+                .Map(v => v.AddPlayerGold(owner, -unit.cost))
+                .IfNone(fieldState),
             Right<FieldState, Exception>(
                 new Exception($"Failed to spawn unit {unitName}")));
 

@@ -99,14 +99,14 @@ internal static class Turn
             .Any(otherUnit => otherUnit.unit.owner == unit.owner.GetOpponent());
     
     /// <summary>
-    /// Only the first unit by ascending index counts. For Player1 that is the nearest one ahead, so
-    /// it must be a weaker ally.
+    /// Only the nearest unit ahead counts, so it must be a weaker ally.
     /// </summary>
     private static bool UnitCanSwap(FieldState fieldState, FieldUnit unit, UnitIndex unitIndex)
     {
         var neighbours = fieldState.units.GetNeighbouringUnits(
             unitIndex,
-            unit.range * unit.owner.UnitMoveDirection());
+            unit.range * unit.owner.UnitMoveDirection())
+            .OrderBy(tpl => Abs(tpl.index.value - unitIndex.value));
 
         return neighbours.Any()
             && neighbours.First().unit.owner == unit.owner

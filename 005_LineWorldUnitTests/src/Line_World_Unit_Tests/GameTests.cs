@@ -96,6 +96,10 @@ namespace Line_World_Unit_Tests
 
             Assert.That(UnitsOn(field), Is.EqualTo(new[] { (27, archer), (28, warrior), (29, Template(User.Player2, UnitName.Cleric)) }));
             Assert.That(field.GetPlayer(User.Player2).gold, Is.EqualTo(20));
+
+            var fullLane = Game.DoSpawnPhase(Field(50, Enumerable.Range(0, FieldCount.Count).Select(i => (i, warrior)).ToArray()),
+                TurnMove.SpawnCleric, User.Player2).IfRight(error => throw error);
+            Assert.That(fullLane.GetPlayer(User.Player2).gold, Is.EqualTo(50));
         }
 
         [Test]
@@ -152,6 +156,13 @@ namespace Line_World_Unit_Tests
             var field = ActPhase(Field(0, (27, warrior), (28, warrior with { hp = 3 }), (29, warrior)), User.Player1);
 
             Assert.That(UnitsOn(field), Is.EqualTo(new[] { (27, warrior with { hp = 3 }), (28, warrior), (29, warrior) }));
+
+            var archer1 = Template(User.Player1, UnitName.Archer);
+            var archer2 = Template(User.Player2, UnitName.Archer);
+            var field2 = ActPhase(Field(0, (2, archer1), (3, archer2 with { hp = 3 }), (6, archer2), (7, archer2 with { hp = 4 })), User.Player2);
+
+            Assert.That(UnitsOn(field2), Is.EqualTo(new[] {
+                (2, archer1 with { hp = 3 }), (3, archer2 with { hp = 1 }), (6, archer2), (7, archer2 with { hp = 4 }) }));
         }
 
         [Test]
