@@ -91,6 +91,21 @@ public class LineWorldTests
 	}
 
 	[Test]
+	public void RedrawAllShowsTheFailedActionsAfterTheField()
+	{
+		var field = Field(0, (9, Warrior1));
+		var failed = new FailedAction(TurnActionErrors.TriedToSwapAtTheEnemyCastle, field, UnitAction.Swap, 9.ToUnitIndex());
+		var output = new StringWriter();
+		var console = Console.Out;
+		Console.SetOut(output);
+		try { (field, WinState.None, Some(Arr.create(failed))).RedrawAll().Run().ThrowIfFail(); }
+		finally { Console.SetOut(console); }
+
+		Assert.That(output.ToString().IndexOf("TriedToSwapAtTheEnemyCastle"),
+			Is.GreaterThan(output.ToString().IndexOf("State of the field")));
+	}
+
+	[Test]
 	public void AITurnSpawnsAnAffordableUnit()
 	{
 		var result = Field(100).AITurn(User.Player1).Run().ThrowIfFail();

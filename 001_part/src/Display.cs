@@ -11,15 +11,15 @@ internal static class Display
 		IO.ClearConsole().Bind(_ => fieldState.Render().WriteLineToConsole());
 
 	/// <summary>
-	/// Writes the failed actions first, then clears the console and writes the field, then the win
-	/// message, which is skipped while nobody has won.
+	/// Clears the console and writes the field, then the failed actions, then the win message,
+	/// which is skipped while nobody has won.
 	/// </summary>
 	public static Eff<Unit> RedrawAll(this
 		(FieldState fieldState,
 		WinState winState,
 		Option<Arr<FailedAction>> failedActions) result) =>
-		from _1 in result.failedActions.Render().Match(x => x.WriteLineToConsole(), () => SuccessEff(unit))
-		from _2 in result.fieldState.Redraw()
+		from _1 in result.fieldState.Redraw()
+		from _2 in result.failedActions.Render().Match(x => x.WriteLineToConsole(), () => SuccessEff(unit))
 		from _3 in result.winState.RenderToConsole()
 		select unit;
 
