@@ -121,8 +121,8 @@ namespace Line_World_Unit_Tests
 
             var result = UI.PollValidInput();
 
-            // The effect is never run, so no key is consumed and this holds whatever
-            // PollValidInput would do with the Q.
+            result.Run(rt);
+
             Assert.IsTrue(keys.Any());
         }
 

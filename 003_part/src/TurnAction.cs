@@ -51,14 +51,14 @@ public static class TurnAction
         .Filter(y => y.Item2.owner == owner));
     
     /// <summary>
-    /// Clerics are left out, and on equal hp the unit that comes first in index order is kept
-    /// because the comparison is strict.
+    /// On equal hp the unit that comes first in index order is kept because the comparison is
+    /// strict.
     /// </summary>
     public static Option<(UnitIndex, FieldUnit)> GetWeakestUnitFromOwnerInRange(this FieldState fieldState, User owner, UnitIndex unitIndex) => 
     fieldState.units.value[unitIndex.value].Map(unit => unit.range + 1).
     Bind(
         range => fieldState.units.GetNeighbouringUnits(unitIndex, range).
-            Filter(y => y.Item2.owner == owner && y.Item2.ToCleric().IsNone).
+            Filter(y => y.Item2.owner == owner).
                 Aggregate(Option<(UnitIndex, FieldUnit)>.None, (x, y) => 
                     x.Match(
                         Some: xt => y.Item2.hp < xt.Item2.hp ? Some(y) : x,
