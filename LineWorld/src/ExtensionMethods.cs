@@ -25,7 +25,7 @@ internal static class ExtensionMethods
 	public static T GetRandom<T>(this IEnumerable<T> enumerable, Random rng) =>
 		enumerable.ElementAt(rng.Next(enumerable.Count()));
 
-	public static IEnumerable<(T item, int index)> AddIndecies<T>(this IEnumerable<T> collection) =>
+	public static IEnumerable<(T item, int index)> AddIndices<T>(this IEnumerable<T> collection) =>
 		collection.Select((x, i) => (x, i));
 
 	public static IEnumerable<TReturn> SelectOrderedDescending<TElement, TKey, TReturn>(

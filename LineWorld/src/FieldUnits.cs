@@ -7,6 +7,6 @@ public readonly record struct FieldUnits(IMarked<Arr<Option<FieldUnit>>, FieldCo
 
 public static class FieldUnitsExt
 {
-	public static FieldUnits ToFieldUnits(this Arr<Option<FieldUnit>> actions) =>
-		new(actions.mark<Arr<Option<FieldUnit>>, FieldCount>());
+	public static FieldUnits ToFieldUnits(this Arr<Option<FieldUnit>> units) =>
+		new(units.mark<Arr<Option<FieldUnit>>, FieldCount>());
 }

@@ -6,9 +6,9 @@ public static class Game
 	/// Player2's defeat is checked first, so if both bases reach 0 in the same turn, Player1 wins.
 	/// </summary>
 	public static WinState GetWinner(this FieldState fieldState) =>
-		fieldState.players switch { (var playero1, var player2) =>
+		fieldState.players switch { (var player1, var player2) =>
 			player2.hp <= 0 ? WinState.Player1 :
-			playero1.hp <= 0 ? WinState.Player2 :
+			player1.hp <= 0 ? WinState.Player2 :
 			WinState.None };
 
 	/// <summary>

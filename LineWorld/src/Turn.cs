@@ -34,7 +34,7 @@ internal static class Turn
 	/// </summary>
 	public static IEnumerable<(UnitIndex index, FieldUnit unit)> GetNeighbouringUnits
 		(this FieldUnits units, UnitIndex unitIndex, int neighboursToGet) =>
-			units.markedUnits.data.AddIndecies()
+			units.markedUnits.data.AddIndices()
 				.Where(x => x.index != unitIndex.markedIndex.data
 					&& Math.Abs(x.index - unitIndex.markedIndex.data) <= neighboursToGet)
 				.SelectMany(x => x.item.Match(
@@ -70,6 +70,6 @@ internal static class Turn
 							Some(progression.errors.IfNone(Arr<FailedAction>.Empty)
 								.Add(new FailedAction(error, progression.fieldState, action, unitAndIndex.index))))) })
 		switch { var (newFieldState, actions, errors) => (
-			newFieldState with { units = newFieldState.units.markedUnits.data.Map(x => x.PostUnitTurnTurn()).ToFieldUnits() },
+			newFieldState with { units = newFieldState.units.markedUnits.data.Map(x => x.PostUnitTurn()).ToFieldUnits() },
 			actions.ToTurnActions(), errors) };
 }

@@ -92,7 +92,7 @@ public static class TurnAction
 	/// <summary>
 	/// Every cleric leaves the turn with a full cooldown.
 	/// </summary>
-	public static Option<FieldUnit> PostUnitTurnTurn(this Option<FieldUnit> unit) =>
+	public static Option<FieldUnit> PostUnitTurn(this Option<FieldUnit> unit) =>
 		unit.Match(
 			foundUnit => foundUnit switch
 			{
