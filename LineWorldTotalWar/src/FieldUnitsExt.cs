@@ -2,12 +2,10 @@ using LanguageExt;
 
 public static class FieldUnitsExt {
     public static FieldUnits ToFieldUnits(
-        this Arr<Option<FieldUnit>> actions) {
-        var arr = actions;
+        this Arr<Option<FieldUnit>> units) {
         // The default FieldCount marks the array with the field length of 30 cells.
-        var markable = new FieldCount();
         return new(
-            arr.mark(markable));
+            units.mark(new FieldCount()));
     }
 
     public static Arr<(Option<FieldUnit> unit, UnitIndex index)> WithIndices(

@@ -142,14 +142,9 @@ internal static class Turn
             .MapLeft(m =>
             {
                 m.units = m.units.value
-                    .Select(v => v.Map(unit =>
-                    {
-                        var x = unit.ToCleric();
-
-                        return x.Match(
-                            clericUnit => clericUnit.RestoreCooldown(),
-                            unit);
-                    })).ToFieldUnits();
+                    .Select(v => v.Map(unit => unit.ToCleric().Match(
+                        clericUnit => clericUnit.RestoreCooldown(),
+                        unit))).ToFieldUnits();
                 return m;
             });
 
