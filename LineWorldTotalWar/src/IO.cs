@@ -21,17 +21,17 @@ public static class IO<RT> where RT : struct, HasIO<RT> {
     /// default(RT) works because runtimes are structs whose IOEff carries no state.
     /// </summary>
     public static Eff<RT, LanguageExt.Unit> WriteToConsole(string v)
-        => default(RT).IOEff.Map(rt => rt.WriteToConsole(v));
+        => default(RT).IOEff.Map(io => io.WriteToConsole(v));
 
     public static Eff<RT, LanguageExt.Unit> WriteLineToConsole(string v)
-        => default(RT).IOEff.Map(rt => rt.WriteLineToConsole(v));
+        => default(RT).IOEff.Map(io => io.WriteLineToConsole(v));
 
     public static Eff<RT, LanguageExt.Unit> ClearConsole()
-        => default(RT).IOEff.Map(rt => rt.ClearConsole());
+        => default(RT).IOEff.Map(io => io.ClearConsole());
 
     public static Eff<RT, LanguageExt.Unit> ClearCharacter()
-        => default(RT).IOEff.Map(rt => rt.ClearCharacter());
+        => default(RT).IOEff.Map(io => io.ClearCharacter());
 
     public static Eff<RT, ConsoleKey> ReadKey()
-        => default(RT).IOEff.Map(rt => rt.ReadKey());
+        => default(RT).IOEff.Map(io => io.ReadKey());
 }

@@ -58,17 +58,17 @@ public static class TurnAction
     private static Option<FieldState> UnitAttack(this FieldState fieldState, FieldUnit unit, UnitIndex unitIndex) =>
         fieldState.GetWeakestUnitFromOwnerInRange(unit.owner.GetOpponent(), unitIndex)
             .Select(weakestUnit => new {weakestUnit, hurtUnit = weakestUnit.unit.AddHp(-unit.damage)})
-            .Select(m => new
+            .Select(hit => new
             {
-                m, replacedUnitField = fieldState.SetUnit(
-                    m.hurtUnit,
-                    m.weakestUnit.index)
+                hit, replacedUnitField = fieldState.SetUnit(
+                    hit.hurtUnit,
+                    hit.weakestUnit.index)
             })
-            .Select(m => m.m.hurtUnit.Match(
-                _ => m.replacedUnitField,
-                m.replacedUnitField.AddPlayerGold(
+            .Select(attack => attack.hit.hurtUnit.Match(
+                _ => attack.replacedUnitField,
+                attack.replacedUnitField.AddPlayerGold(
                     unit.owner,
-                    (int)Floor(m.m.weakestUnit.unit.cost / 5f))));
+                    (int)Floor(attack.hit.weakestUnit.unit.cost / 5f))));
     
     /// <summary>
     /// None when unitIndex is empty. Range and direction come from the unit at unitIndex.
