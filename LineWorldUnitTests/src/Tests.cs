@@ -127,7 +127,7 @@ namespace Line_World_Unit_Tests
         }
 
         [Test]
-        public void PollValidInputInvalidTheValidKey()
+        public void PollValidInputInvalidThenValidKey()
         {
             Assert.Fail("Not imeplemented yet");
             var keys = new Queue<ConsoleKey>(new ConsoleKey[] { ConsoleKey.Q, ConsoleKey.DownArrow });

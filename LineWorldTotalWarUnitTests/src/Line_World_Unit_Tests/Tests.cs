@@ -110,7 +110,7 @@ namespace Line_World_Unit_Tests
         }
 
         [Test]
-        public void PollValidInputInvalidTheValidKey()
+        public void PollValidInputInvalidThenValidKey()
         {
             // The rejected A is consumed first, so Z is only reached if invalid keys cause another
             // read.
